@@ -86,9 +86,9 @@ public class VJoystick : MonoBehaviour,IDragHandler,IPointerUpHandler,IPointerDo
 	public void OnPointerUp(PointerEventData eventData)
 	{
 		stickRect.localPosition = Vector3.zero;
-		// With IsReturnMove set, the axes keep their last value after release until Reset or a key
-		// release.
-		if(!IsReturnMove) UpdateVirtualAxes(stickRect.localPosition);
+		// With IsReturnMove set, the axes return to zero on release; otherwise they keep their last
+		// value until Reset or a key release.
+		if(IsReturnMove) UpdateVirtualAxes(stickRect.localPosition);
 		if(IsFade){
 			backStickImage.CrossFadeAlpha(0f,0.5f,true);
 			stickImage.CrossFadeAlpha(0f,0.5f,true);

@@ -52,7 +52,7 @@ public class VSound : MonoBehaviour {
 	
 	/// <summary>
 	/// Loads numbered variants clipName1, clipName2, … until one is missing, then also a clip at
-	/// the bare name.
+	/// the bare name, all from the Sounds folder.
 	/// </summary>
 	public static VSound[] NewRandom (string clipName) {
 		AudioClip clip;
@@ -67,7 +67,7 @@ public class VSound : MonoBehaviour {
 			}
 			i++;
 		} while (clip != null);
-		clip = Resources.Load<AudioClip> (clipName);
+		clip = Resources.Load<AudioClip> (RESOURCES_SOUND_PATH + "/" + clipName);
 		if (clip != null) {
 			vsoundList.Add(New(clip));
 		}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Food : MonoBehaviour {
+    public float hpAdd;
+    public float foodAdd;
+}

@@ -1,0 +1,7 @@
+public class Message {
+    public string text;
+
+    public Message(string text) {
+        this.text = text;
+    }
+}
