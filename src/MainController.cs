@@ -66,7 +66,8 @@ public class MainController : MonoBehaviour {
                 hp.Value = Mathf.Max(hp.Value - 1f, 0f);
         }
         timeAttackCurrent -= Time.deltaTime;
-        if (timeShowIndicator.Value > 0)
+        // The indicator's time runs once the attack in progress is over.
+        if (timeShowIndicator.Value > 0 && timeAttackCurrent <= 0)
             timeShowIndicator.Value = Mathf.Max(timeShowIndicator.Value - Time.deltaTime, 0f);
 
         // The nearest object of the world in reach; what the player holds is not part of it.
