@@ -22,8 +22,12 @@ public static class Program {
 		switch (a[0]) {
 			case "click": Engine.Click(a[1], a.Length > 2 ? int.Parse(a[2]) : 1); break;
 			case "down": case "drag": case "up": Engine.Pointer(a[1], a[0], a.Length > 3 ? new Vector2(Arg(2), Arg(3)) : default); break;
-			case "key": Input.Set(Enum.Parse<KeyCode>(a[1]), true); Engine.Frame(); Input.Set(Enum.Parse<KeyCode>(a[1]), false); break;
-			case "hold": Input.Set(Enum.Parse<KeyCode>(a[1]), true); Engine.Run(Arg(2)); Input.Set(Enum.Parse<KeyCode>(a[1]), false); break;
+			case "key": case "hold":
+				var key = Enum.Parse<KeyCode>(a[1]);
+				Input.Set(key, true);
+				if (a[0] == "key") Engine.Frame(); else Engine.Run(Arg(2));
+				Input.Set(key, false);
+				break;
 			case "wait": Engine.Run(Arg(1)); return;
 			case "screen": Console.Write(Engine.Screen()); break;
 			default: Console.WriteLine("commands: click NAME [N], down NAME [X Y], drag NAME X Y, up NAME, key K, hold K SECONDS, wait SECONDS, screen"); break;

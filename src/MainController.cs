@@ -51,8 +51,9 @@ public class MainController : MonoBehaviour {
         xp.Value = PlayerPrefs.GetFloat("xp", 0f);
         level.Value = PlayerPrefs.GetInt("level", 1);
         foreach (string item in PlayerPrefs.GetString("inventar").Split(';')) {
-            if (item.Contains(":"))
-                inventar.AddDropItem(int.Parse(item.Split(':')[0]), int.Parse(item.Split(':')[1]));
+            string[] pair = item.Split(':');
+            if (pair.Length == 2)
+                inventar.AddDropItem(int.Parse(pair[0]), int.Parse(pair[1]));
         }
         ui.Init();
     }
