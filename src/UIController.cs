@@ -135,12 +135,12 @@ public class UIController : MonoBehaviour {
         main.xp.Subscribe(value =>
         {
             // Only one level is gained per emission, but writing the remainder back into xp
-            // re-enters this subscriber, so a large gain cascades through several levels. With a
-            // threshold of 100 and xp of 250, the values go 150 then 50 and two levels are added.
+            // re-enters this subscriber, so a large gain cascades through several levels. The level
+            // is raised first, so the remainder is tested against the next level's threshold.
             if (value >= main.xpLevelUpList[main.level.Value])
             {
-                main.xp.Value = value - main.xpLevelUpList[main.level.Value];
                 main.level.Value++;
+                main.xp.Value = value - main.xpLevelUpList[main.level.Value - 1];
             }
             xp_text.text = main.xp.Value + "/" + main.xpLevelUpList[main.level.Value];
             // If xp and the thresholds are integer types this division truncates, and the bar then
@@ -265,18 +265,17 @@ public class UIController : MonoBehaviour {
     public void b_inventarOpen() {
         VSound.Tap();
         goInventar.SetActive(true);
-        // The first call adds rows for new item ids. The second call, when the first one added
-        // none, then removes rows for items that are gone and refreshes the counts.
+        // The first call adds rows for new item ids. The second call, which then adds none,
+        // removes rows for items that are gone and refreshes the counts.
         inventarShow();
         inventarShow();
     }
 
     private void inventarShow() {
-        // New rows are counted from the size difference between the two collections, so removals
-        // and additions in the same pass can cancel out. The cleanup branch below only runs when
-        // nothing was added.
-        int count = main.inventar.inventarDictionary.Count - ItemInventarIdList.Count;
+        // A row is added for each item id that has none yet. The cleanup branch below only runs
+        // when nothing was added.
         var list = new List<int>(main.inventar.inventarDictionary.Keys.Except(ItemInventarIdList));
+        int count = list.Count;
         for (int i = 0; i < count; i++) {
             GameObject go = Instantiate(ItemPrefab);
             go.transform.parent = InventarRectPath;
@@ -328,8 +327,8 @@ public class UIController : MonoBehaviour {
         }
 
         private void inventarLootShow() {
-            int count = main.inventar.inventarDictionary.Count - ItemInventarIdLootList.Count;
             var list = new List<int>(main.inventar.inventarDictionary.Keys.Except(ItemInventarIdLootList));
+            int count = list.Count;
             for (int i = 0; i < count; i++) {
                 GameObject go = Instantiate(ItemInventarLootPrefab);
                 go.transform.parent = InventarLootRectPath;

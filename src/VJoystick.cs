@@ -20,6 +20,7 @@ public class VJoystick : MonoBehaviour,IDragHandler,IPointerUpHandler,IPointerDo
 
 	Vector3 m_StartPosStick;
 	Vector3 m_StartPosBackStick;
+	Vector3 m_RestPosBackStick;
 
 	CrossPlatformInputManager.VirtualAxis m_HorizontalVirtualAxis; // Reference to the joystick in the cross platform input
 	CrossPlatformInputManager.VirtualAxis m_VerticalVirtualAxis; // Reference to the joystick in the cross platform input
@@ -101,7 +102,7 @@ public class VJoystick : MonoBehaviour,IDragHandler,IPointerUpHandler,IPointerDo
 		backStickImage = BackStick.GetComponent<Image>();
 		stickImage = Stick.GetComponent<Image>();
 		m_StartPosStick = Vector3.zero;
-		m_StartPosBackStick = backStickRect.anchoredPosition3D;
+		m_StartPosBackStick = m_RestPosBackStick = backStickRect.anchoredPosition3D;
 
 		// Without a camera, screen pixels are taken as canvas units.
 		if(camera == null) k = 1;
@@ -135,7 +136,7 @@ public class VJoystick : MonoBehaviour,IDragHandler,IPointerUpHandler,IPointerDo
 	}
 
 	public void Reset(){
-		backStickRect.anchoredPosition3D = m_StartPosBackStick;
+		backStickRect.anchoredPosition3D = m_RestPosBackStick;
 		m_HorizontalVirtualAxis.Update(0);
 		m_VerticalVirtualAxis.Update(0);
 	}

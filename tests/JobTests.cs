@@ -123,6 +123,12 @@ public class JobTests {
 		main.inventar.RemoveItem(1, 2);
 		Run("click Close", "click Bag");
 		Assert.Null(Engine.Find("item", 2));
+		// One kind runs out and two are gained between refreshes: each new kind gets its row.
+		main.inventar.RemoveItem(0, 3);
+		main.inventar.AddDropItem(2, 1);
+		main.inventar.AddDropItem(3, 1);
+		Run("click Close", "click Bag");
+		Assert.True(Shown("item [Berry]") && Shown("item [Axe]") && Engine.Find("item", 3) == null);
 		Run("click Close");
 		Assert.Null(Engine.Find("Inventory"));
 	}
@@ -169,6 +175,13 @@ public class JobTests {
 		Run("click Action");
 		Assert.True(Shown("Message \"Game Save\""));
 		Assert.Equal("0:1;1:2", PlayerPrefs.GetString("inventar"));
+		// The loot panel's inventory side likewise.
+		main.inventar.RemoveItem(0, 1);
+		main.inventar.AddDropItem(3, 1);
+		main.inventar.AddDropItem(4, 1);
+		Near("Box");
+		Run("click Action");
+		Assert.True(Shown("itemInvent [Axe]") && Shown("itemInvent [Campfire]"));
 	}
 
 	[Fact]
