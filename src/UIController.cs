@@ -197,7 +197,7 @@ public class UIController : MonoBehaviour {
                 ItemCraft itemCraft = go.GetComponent<ItemCraft>();
                 itemCraft.id = tempListCraft[i].soCraft.ID;
                 itemCraft.craftInstruction = tempListCraft[i];
-                itemCraft.name.text = string.Empty + main.sceneObjectCollection.SoList[itemCraft.id].name; ;
+                itemCraft.name.text = string.Empty + main.sceneObjectCollection.SoList[itemCraft.id].name;
                 itemCraft.icon.sprite = main.sceneObjectCollection.SoList[itemCraft.id].icon;
                 craftInstractionList.Add(tempListCraft[i]);
                 imageInstractionList.Add(itemCraft.backImage);
@@ -248,17 +248,17 @@ public class UIController : MonoBehaviour {
                 itemComList[i].name.enabled = false;
             }
         }
-        bool isEnoübhMaterial = true;
+        bool isEnoughMaterial = true;
         for (int j = 0; j < ci.comList.Count; j++) {
             if (!main.inventar.inventarDictionary.ContainsKey(ci.comList[j].soCom.ID) || ci.comList[j].count > main.inventar.inventarDictionary[ci.comList[j].soCom.ID]) {
-                isEnoübhMaterial = false;
+                isEnoughMaterial = false;
                 break;
             }
         }
         // The craft button stays clickable only when every component is in stock, which is the
         // only guard against b_craftButton taking items the player lacks.
-        b_craft.GetComponent<Button>().enabled = isEnoübhMaterial;
-        b_craft.GetComponent<Image>().sprite = isEnoübhMaterial ? sButtonLight : sButtonDark;
+        b_craft.GetComponent<Button>().enabled = isEnoughMaterial;
+        b_craft.GetComponent<Image>().sprite = isEnoughMaterial ? sButtonLight : sButtonDark;
     }
 
     #region inventar
@@ -393,12 +393,12 @@ public class UIController : MonoBehaviour {
         checkCraftAllInstruction();
         // The cloned icon flies to the backpack button and fades out; it is destroyed only after
         // both tweens complete.
-        GameObject rispFlyItem = Instantiate(iconCraft.gameObject);
-        rispFlyItem.transform.parent = goCraft.transform;
-        rispFlyItem.GetComponent<RectTransform>().position = iconCraft.gameObject.GetComponent<RectTransform>().position;
-        rispFlyItem.GetComponent<RectTransform>().DOMove(buttonRukzakTransform.position, 1.5f).SetEase(Ease.OutCirc).OnComplete(() => {
-            rispFlyItem.GetComponent<Image>().DOFade(0,0.5f).OnComplete(()=> {
-                Destroy(rispFlyItem);
+        GameObject flyItem = Instantiate(iconCraft.gameObject);
+        flyItem.transform.parent = goCraft.transform;
+        flyItem.GetComponent<RectTransform>().position = iconCraft.gameObject.GetComponent<RectTransform>().position;
+        flyItem.GetComponent<RectTransform>().DOMove(buttonRukzakTransform.position, 1.5f).SetEase(Ease.OutCirc).OnComplete(() => {
+            flyItem.GetComponent<Image>().DOFade(0,0.5f).OnComplete(()=> {
+                Destroy(flyItem);
             });
         });
         VSound.Play("Craft");
